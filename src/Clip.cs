@@ -1,5 +1,3 @@
-using ALBELOR.Base;
-using ALBELOR.Base.Serialize;
 using System;
 using System.Xml.Serialization;
 
@@ -33,13 +31,27 @@ namespace ALBELOR.AV.Animation
         }
         public int End { get { return this.Start + this.Length; } }
 
+        /// <summary>
+        /// The ChildLength of the nearest Clip above this one, which Start and End are measured
+        /// against; 0 when there is none.
+        /// </summary>
+        public int ParentClipLength
+        {
+            get
+            {
+                for (Element e = Parent; e != null; e = e.Parent)
+                    if (e is Clip clip) return clip.ChildLength;
+                return 0;
+            }
+        }
+
         public override bool Equals(object obj)
         {
             
             var c = obj as Clip;
             if (c == null)
                 return false;
-            else if (c.Start != Start || c.Left != Length)
+            else if (c.Start != Start || c.Length != Length)
                 return false;
             else
                 return base.Equals(obj);

@@ -277,6 +277,7 @@ namespace ALBELOR.AV.Animation
 				object v = Eval(expr);
 
 				if (v is int) return (int)v;
+				if (v is byte) return (byte)v;
 				if (v is decimal) return (int)(decimal)v;
 				if (v is float) return (int)(float)v;
 				if (v is double) return (int)(double)v;

@@ -80,9 +80,9 @@ namespace ALBELOR.AV.Animation
 					using (SKSurface surface = SKTools.SurfaceFromAVImage(imageDescriptor))
 					using (SKCanvas dc = surface.Canvas)
 					{
-						// The canvas is shifted by the negated fit position and then scaled, so
-						// the image's own pixels map onto the fitted rectangle.
-						dc.Translate(-TargetPicPosition.Left, -TargetPicPosition.Top);
+						// The canvas is shifted to the fit position and then scaled, so the
+						// image's own pixels map onto the fitted rectangle.
+						dc.Translate(TargetPicPosition.Left, TargetPicPosition.Top);
 						dc.Scale(TargetPicPosition.Width / ActualSize.Width,
 								  TargetPicPosition.Height / ActualSize.Height);
 
