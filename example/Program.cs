@@ -50,9 +50,8 @@ namespace ALBELOR.AV.Animation.Example
 
 		static void Save(AVImage image, string path)
 		{
-			SKImageInfo info = new SKImageInfo(image.Width, image.Height, SKColorType.Rgba8888, image.Alpha ? SKAlphaType.Premul : SKAlphaType.Opaque);
-
-			using (SKImage picture = SKImage.FromPixelCopy(info, image.Data, image.Stride))
+			using (SKSurface surface = SKTools.SurfaceFromAVImage(image))
+			using (SKImage picture = surface.Snapshot())
 			using (SKData png = picture.Encode(SKEncodedImageFormat.Png, 100))
 			using (FileStream file = File.Create(path))
 				png.SaveTo(file);
