@@ -71,7 +71,7 @@ namespace ALBELOR.AV.Animation
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return HashCode.Combine(Left, Top, Width, Height, Color, Opacity);
 		}
 
 		public void Animate(string propname, string keyframes)
@@ -108,7 +108,13 @@ namespace ALBELOR.AV.Animation
 			return text;
 		}
 
-		public virtual Element Clone() { return (Element)MemberwiseClone(); }
+		public virtual Element Clone()
+		{
+			Element copy = (Element)MemberwiseClone();
+			// The animation list is copied, so Animate on the clone leaves the original alone.
+			copy.AnimationProperties = AnimationProperties == null ? null : new List<AnimationProperty>(AnimationProperties);
+			return copy;
+		}
 
 		/// <summary>
 		/// X is the anchor point; its meaning depends on XAlign, e.g. Center with X 100 and Width

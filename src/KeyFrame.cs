@@ -37,8 +37,8 @@ namespace ALBELOR.AV.Animation
 		{
 			return new KeyFrame
 			{
-				FrameIndex = FrameIndex,
-				Value = Value + offset
+				FrameIndex = FrameIndex + offset,
+				Value = Value
 			};
 		}
 	}

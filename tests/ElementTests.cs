@@ -34,6 +34,13 @@ namespace ALBELOR.AV.Animation.Tests
 			Assert.Equal(50, e.X);
 			e.AnimateTo(1);
 			Assert.Equal(100, e.X);
+
+			e.Clone().Animate("Y", "5@0");
+			e.AnimateTo(0);
+			Assert.Equal(0, e.Y);
+
+			KeyFrame k = KeyFrame.FromString("5@10").DuplicateWithOffset(3);
+			Assert.Equal("5@13", k.ToString());
 		}
 
 		[Fact]
