@@ -54,7 +54,7 @@ namespace ALBELOR.AV.Animation
 			// Equal frame indices (a single keyframe, or landing exactly on one) would divide by
 			// zero, so the left value is used.
 			if (vlen == 0) v = v1;
-			else v = (float)(v1 + (v2 - v1) * vpos / vlen);
+			else v = v1 + (v2 - v1) * vpos / vlen;
 
 			// The property is set by name on the element, so Name must match a settable member.
 			Latebound.SetValue(element, Name, v);

@@ -68,8 +68,8 @@ namespace ALBELOR.AV.Animation
             // A zero parent length falls back to this clip's own Length, so the divisions below
             // never divide by zero from that side.
             if (l == 0) l = Length;
-            var s = (float)Start / (float)l;
-            var e = (float)this.End / (float)l;
+            var s = (float)Start / l;
+            var e = (float)this.End / l;
 
             // Both ends are inclusive, so the children still animate exactly at the start and the
             // end.

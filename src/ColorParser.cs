@@ -183,7 +183,7 @@ namespace ALBELOR.AV.Animation
 			{
 				// Numeric leaves come back as decimal; all other leaves are parsed as colour
 				// strings, which may recurse.
-				if (expr.Token is decimal) return (decimal)expr.Token;
+				if (expr.Token is decimal) return expr.Token;
 				else return Parse((string)expr.Token);
 			}
 			switch (((string)expr.Token).ToLower())

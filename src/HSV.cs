@@ -85,7 +85,7 @@ namespace ALBELOR.AV.Animation
 				// default case is sector 5.
 				int i = (int)System.Math.Floor(hTemp);
 
-				f = hTemp - (double)i;
+				f = hTemp - i;
 
 				p = v * (1.0 - s);
 				q = v * (1.0 - (s * f));
