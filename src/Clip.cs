@@ -81,8 +81,8 @@ namespace ALBELOR.AV.Animation
             {
                 // Rescales the parent position to 0..1 within this clip. With Start 20, Length 30
                 // and parent length 100, pos 0.35 gives (0.15 * 100) / 30 = 0.5.
-                var id = ((pos - s) * l) / this.Length;
-                base.AnimateTo(id);
+                var clipPos = ((pos - s) * l) / this.Length;
+                base.AnimateTo(clipPos);
             }
             
         }
