@@ -40,7 +40,7 @@ namespace ALBELOR.AV.Animation
 		{
 			UseAlpha = false;
 			ImagePath = imagePath;
-		  TimeBase = new AVRational { num = 1, den = 1 };
+			TimeBase = new AVRational { num = 1, den = 1 };
 		}
 
 		public override void Dispose()
@@ -106,7 +106,7 @@ namespace ALBELOR.AV.Animation
 		{
 			// Defaults to a read-only file open that allows other readers; callers may set another
 			// provider, e.g. for in-memory data.
-			get { return _FileStreamProvider ??= @file => new FileStream(@file, FileMode.Open, FileAccess.Read, FileShare.Read); }
+			get { return _FileStreamProvider ??= path => new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read); }
 			set { _FileStreamProvider = value; }
 		}
 
